@@ -15,6 +15,7 @@ public class BridgeCollection { }
 [Collection("bridge")]
 public abstract unsafe class BridgeTest : IDisposable
 {
+	protected const string Node = "/content/dam/a.fm";
 	protected readonly string Server = NewFolder(), Userarea = NewFolder();
 	readonly List<int> opened = new List<int>();
 
@@ -22,10 +23,10 @@ public abstract unsafe class BridgeTest : IDisposable
 
 	protected static char* W(string text) => (char*)Marshal.StringToHGlobalUni(text);
 
-	protected int Open(int id, string name = "Proj", string server = null)
+	protected int Open(int id, char* name = null, string server = null)
 	{
 		opened.Add(id);
-		return CqBridge.CreateSession(id, W(name), W(server ?? Server), W("tester"), W(""), W("crx.default"), W(Userarea), W("1"), W("true"), false, false, false, false);
+		return CqBridge.CreateSession(id, name == null ? W("Proj") : name, W(server ?? Server), W("tester"), W(""), W("crx.default"), W(Userarea), W("1"), W("true"), false, false, false, false);
 	}
 
 	protected string LocalFile(string text)
@@ -36,6 +37,12 @@ public abstract unsafe class BridgeTest : IDisposable
 	}
 
 	protected void Checkin(int id, string node, string text) => CqBridge.CheckinNode(id, W(LocalFile(text)), W("1.0"), W(node));
+
+	protected void CheckOut(int id, string node)
+	{
+		CqBridge.MarkNodeForOperation(id, W(node), false, false);
+		Assert.True(CqBridge.CheckoutAndDownloadAllNodes(id, false));
+	}
 
 	protected string LocalCopy(string node) => Path.Join(Userarea, "proj", node);
 

@@ -1,6 +1,6 @@
 using Xunit;
 
-public class SessionTests : BridgeTest
+public unsafe class SessionTests : BridgeTest
 {
 	[Fact]
 	public void CreateRefreshAndLogOut()
