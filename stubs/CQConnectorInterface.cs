@@ -193,13 +193,20 @@ public class CQConnectorInterface
 			marks.Add(new Mark { Session = session, Path = path, ReadOnly = readOnly });
 	}
 
+	static List<Mark> TakeMarks(string session)
+	{
+		List<Mark> taken = marks.Where(mark => mark.Session == session).ToList();
+		marks.RemoveAll(mark => mark.Session == session);
+		return taken;
+	}
+
 	bool DownloadMarked(string session, bool checkout)
 	{
 		Session found = Find(session);
 		if (found == null)
 			return false;
 		bool allSucceeded = true;
-		foreach (Mark mark in marks.Where(mark => mark.Session == session).ToList())
+		foreach (Mark mark in TakeMarks(session))
 		{
 			string local = LocalCopy(found, mark.Path);
 			if (!Exists(OnServer(found, mark.Path)))
@@ -219,7 +226,6 @@ public class CQConnectorInterface
 					checkouts[OnServer(found, mark.Path)] = found.User;
 			}
 		}
-		marks.RemoveAll(mark => mark.Session == session);
 		lastOperationFailed = !allSucceeded;
 		return allSucceeded;
 	}
@@ -233,9 +239,8 @@ public class CQConnectorInterface
 		if (Find(session) == null)
 			return false;
 		bool allSucceeded = true;
-		foreach (Mark mark in marks.Where(mark => mark.Session == session).ToList())
+		foreach (Mark mark in TakeMarks(session))
 			allSucceeded &= CRXNodeCancelCheckout(session, mark.Path, revertAll, revertUnchanged);
-		marks.RemoveAll(mark => mark.Session == session);
 		return allSucceeded;
 	}
 
@@ -265,14 +270,14 @@ public class CQConnectorInterface
 		Session found = Find(session);
 		if (found == null)
 			return false;
-		string from = OnServer(found, src), to = OnServer(found, dst);
+		string from = OnServer(found, src), to = OnServer(found, dst), local = LocalCopy(found, src);
 		string name = dst.Substring(dst.LastIndexOf('/') + 1);
 		if (!Exists(from) || Exists(to))
-			return Failed(LocalCopy(found, src), null);
+			return Failed(local, null);
 		if (allowedCharCheck != 0 && !name.All(c => char.IsLetterOrDigit(c) || allowedChars.Contains(c)))
-			return Failed(LocalCopy(found, src), invalidCharsMessage);
+			return Failed(local, invalidCharsMessage);
 		if (toMove && Held(found, src))
-			return Failed(LocalCopy(found, src), nodeIsLockedMessage);
+			return Failed(local, nodeIsLockedMessage);
 		Copy(from, to);
 		if (toMove)
 			Delete(from);
@@ -353,8 +358,8 @@ public class CQConnectorInterface
 		foreach (string file in new[] { prefFile, appDataPrefFile }.Where(File.Exists))
 		{
 			found = true;
-			foreach (string line in File.ReadAllLines(file).Where(line => line.Contains('=')))
-				preferences[line.Substring(0, line.IndexOf('=')).Trim()] = line.Substring(line.IndexOf('=') + 1).Trim();
+			foreach (string[] pair in File.ReadAllLines(file).Select(line => line.Split('=', 2)).Where(pair => pair.Length == 2))
+				preferences[pair[0].Trim()] = pair[1].Trim();
 		}
 		return found;
 	}
