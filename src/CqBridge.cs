@@ -55,7 +55,6 @@ internal static class CqBridge
 		sessionName = null;
 		connector = new CQConnectorInterface();
 		localPathText = new string(localFilePAth);
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		CQConnectorInterface.DeleteLocalFile(localPathText, sessionName);
 	}
@@ -136,7 +135,6 @@ internal static class CqBridge
 		versionLabelText = null;
 		originalNodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		xmlFileNameText = new string(xmlFileName);
 		versionLabelText = new string(versionLabel);
 		originalNodePathText = new string(originalNodePath);
@@ -158,7 +156,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool succeeded = connector.CRXNodeCancelCheckout(sessionName, nodePathText, revertAllFile, revertUnchangedFiled);
@@ -186,7 +183,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool succeeded = connector.CRXNodeDelete(sessionName, nodePathText, choice);
@@ -212,7 +208,6 @@ internal static class CqBridge
 		CQConnectorInterface connector = null;
 		sessionName = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
 		{
@@ -241,7 +236,6 @@ internal static class CqBridge
 		sessionName = null;
 		pathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		pathText = new string(path);
 		bool exists = connector.PathExist(sessionName, pathText);
@@ -267,7 +261,6 @@ internal static class CqBridge
 		CQConnectorInterface connector = null;
 		sessionName = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool succeeded = connector.CRXSessionRefresh(sessionName);
 		if (succeeded)
@@ -291,7 +284,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
 		bool succeeded = connector.CRXNodeRefresh(sessionName, nodePathText);
@@ -316,7 +308,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
 		bool isDamAsset = connector.CRXIsNodeDamAsset(sessionName, nodePathText);
@@ -341,7 +332,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
 		bool containsDependents = connector.CRXNodeContainsFMDependents(sessionName, nodePathText);
@@ -417,7 +407,6 @@ internal static class CqBridge
 		nodePathText = null;
 		versionText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
 		versionText = new string(version);
@@ -463,7 +452,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
 		bool supported = connector.CQNodeSupportsDamAsset(sessionName, nodePathText);
@@ -488,7 +476,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool isNode = connector.CRXIsNode(sessionName, nodePathText);
@@ -543,7 +530,6 @@ internal static class CqBridge
 		srcPathText = null;
 		dstPathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		srcPathText = new string(srcPath);
 		dstPathText = new string(dstPath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -671,7 +657,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool notAllowed = connector.CutIsNotAllowedOnNode(sessionName, nodePathText);
@@ -708,7 +693,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
 		connector.CQMarkNodeForOperation(sessionName, nodePathText, readOnly, withDeps);
@@ -725,7 +709,6 @@ internal static class CqBridge
 		CQConnectorInterface connector = null;
 		sessionName = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool succeeded = connector.CQCheckoutAndDownloadAllNodes(sessionName, checkoutWithDependents);
 		if (succeeded)
@@ -747,7 +730,6 @@ internal static class CqBridge
 		CQConnectorInterface connector = null;
 		sessionName = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool succeeded = connector.CQCancelCheckoutAllNodes(sessionName, revertAllFile, revertUnchangedFile);
 		if (succeeded)
@@ -769,7 +751,6 @@ internal static class CqBridge
 		CQConnectorInterface connector = null;
 		sessionName = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool succeeded = connector.CQDownloadAllNodes(sessionName);
 		if (succeeded)
@@ -819,7 +800,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool checkedOut = connector.IsNodeIsCheckedOutByCurrentUser(sessionName, nodePathText);
@@ -844,7 +824,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool checkedOut = connector.IsNodeIsCheckedOut(sessionName, nodePathText);
@@ -886,7 +865,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool locked = connector.LockNode(sessionName, nodePathText);
@@ -911,7 +889,6 @@ internal static class CqBridge
 		sessionName = null;
 		nodePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		bool unlocked = connector.UnlockNode(sessionName, nodePathText);
@@ -940,7 +917,6 @@ internal static class CqBridge
 		sessionName = null;
 		filePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
 		{
@@ -974,7 +950,6 @@ internal static class CqBridge
 		filePathText = null;
 		commentText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
 		{
@@ -1011,7 +986,6 @@ internal static class CqBridge
 		commentIdText = null;
 		replyText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
 		{
@@ -1040,7 +1014,6 @@ internal static class CqBridge
 		sessionName = null;
 		filePathText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
 		{
@@ -1068,7 +1041,6 @@ internal static class CqBridge
 		commentIdText = null;
 		statusText = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
 		{
@@ -1098,7 +1070,6 @@ internal static class CqBridge
 		CQConnectorInterface connector = null;
 		sessionName = null;
 		connector = new CQConnectorInterface();
-		sessionName = null;
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
 		{
