@@ -27,7 +27,6 @@ internal static class CqBridge
 		int result;
 		String serverText;
 		CQConnectorInterface connector = null;
-		serverText = null;
 		connector = new CQConnectorInterface();
 		serverText = new string(server);
 		bool running = connector.CheckIfServerIsRunning(serverText);
@@ -51,7 +50,6 @@ internal static class CqBridge
 		String sessionName;
 		String localPathText;
 		CQConnectorInterface connector = null;
-		localPathText = null;
 		sessionName = null;
 		connector = new CQConnectorInterface();
 		localPathText = new string(localFilePAth);
@@ -77,15 +75,6 @@ internal static class CqBridge
 		String pidText;
 		String mainIsServerText;
 		CQConnectorInterface connector = null;
-		nameText = null;
-		lowerNameText = null;
-		serverText = null;
-		userText = null;
-		passwordText = null;
-		workspaceText = null;
-		userareaText = null;
-		pidText = null;
-		mainIsServerText = null;
 		connector = new CQConnectorInterface();
 		// The name must be copied before _wcslwr runs, because _wcslwr overwrites the caller's
 		// buffer. If the copy came after, nameText would already be lower case.
@@ -131,9 +120,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		xmlFileNameText = null;
-		versionLabelText = null;
-		originalNodePathText = null;
 		connector = new CQConnectorInterface();
 		xmlFileNameText = new string(xmlFileName);
 		versionLabelText = new string(versionLabel);
@@ -154,7 +140,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -181,7 +166,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -234,7 +218,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		pathText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		pathText = new string(path);
@@ -282,7 +265,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
@@ -306,7 +288,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
@@ -330,7 +311,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
@@ -377,7 +357,6 @@ internal static class CqBridge
 		bool result;
 		String localPathText;
 		CQConnectorInterface connector = null;
-		localPathText = null;
 		connector = new CQConnectorInterface();
 		localPathText = new string(localPath);
 		bool isEmpty = connector.IsMissingFileListEmpty(localPathText);
@@ -404,8 +383,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
-		versionText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
@@ -425,8 +402,6 @@ internal static class CqBridge
 		String appDataPrefFileText;
 		String prefFileNameText;
 		CQConnectorInterface connector = null;
-		prefFileNameText = null;
-		appDataPrefFileText = null;
 		connector = new CQConnectorInterface();
 		prefFileNameText = new string(prefFileName);
 		appDataPrefFileText = new string(appDataPrefFile);
@@ -450,7 +425,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
@@ -474,7 +448,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -498,7 +471,6 @@ internal static class CqBridge
 	{
 		String damFoldersText;
 		CQConnectorInterface connector = null;
-		damFoldersText = null;
 		connector = new CQConnectorInterface();
 		damFoldersText = new string(damFolders);
 		connector.SetShowDamFilesOnly(value, damFoldersText);
@@ -508,7 +480,6 @@ internal static class CqBridge
 	{
 		String allowedCharsText;
 		CQConnectorInterface connector = null;
-		allowedCharsText = null;
 		connector = new CQConnectorInterface();
 		allowedCharsText = new string(allowedChars);
 		connector.SetAllowedChar(value, allowedCharsText);
@@ -527,8 +498,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		srcPathText = null;
-		dstPathText = null;
 		connector = new CQConnectorInterface();
 		srcPathText = new string(srcPath);
 		dstPathText = new string(dstPath);
@@ -573,7 +542,6 @@ internal static class CqBridge
 		bool result;
 		String localPathText;
 		CQConnectorInterface connector = null;
-		localPathText = null;
 		connector = new CQConnectorInterface();
 		localPathText = new string(localPath);
 		bool hasError = connector.GetNodeInternalErrorStatus(localPathText);
@@ -592,7 +560,6 @@ internal static class CqBridge
 	{
 		String messageText;
 		CQConnectorInterface connector = null;
-		messageText = null;
 		connector = new CQConnectorInterface();
 		messageText = new string(@string);
 		connector.SetNodeIsLockedMsg(messageText);
@@ -602,7 +569,6 @@ internal static class CqBridge
 	{
 		String messageText;
 		CQConnectorInterface connector = null;
-		messageText = null;
 		connector = new CQConnectorInterface();
 		messageText = new string(@string);
 		connector.SetNodeNameHasInvalidCharsMsg(messageText);
@@ -655,7 +621,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -691,7 +656,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		nodePathText = new string(nodePath);
@@ -798,7 +762,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -822,7 +785,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -842,7 +804,6 @@ internal static class CqBridge
 	{
 		String messageText;
 		CQConnectorInterface connector = null;
-		messageText = null;
 		connector = new CQConnectorInterface();
 		messageText = new string(message);
 		connector.SetMissingFileMessage(messageText);
@@ -863,7 +824,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -887,7 +847,6 @@ internal static class CqBridge
 		String sessionName;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		nodePathText = null;
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
@@ -915,7 +874,6 @@ internal static class CqBridge
 		String filePathText;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		filePathText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
@@ -947,8 +905,6 @@ internal static class CqBridge
 		String filePathText;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		filePathText = null;
-		commentText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
@@ -982,9 +938,6 @@ internal static class CqBridge
 		String filePathText;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		filePathText = null;
-		commentIdText = null;
-		replyText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
@@ -1012,7 +965,6 @@ internal static class CqBridge
 		String filePathText;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		filePathText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
@@ -1037,9 +989,6 @@ internal static class CqBridge
 		String filePathText;
 		CQConnectorInterface connector = null;
 		sessionName = null;
-		filePathText = null;
-		commentIdText = null;
-		statusText = null;
 		connector = new CQConnectorInterface();
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		if (sessionName != null)
@@ -1103,9 +1052,6 @@ internal static class CqBridge
 		String proxyServerText;
 		String proxyTypeText;
 		CQConnectorInterface connector = null;
-		proxyTypeText = null;
-		proxyServerText = null;
-		proxyPortText = null;
 		connector = new CQConnectorInterface();
 		proxyTypeText = new string(proxyType);
 		proxyServerText = new string(proxyServer);
