@@ -16,7 +16,7 @@ internal static class CqBridge
 	/// </summary>
 	[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe char* _wcslwr(char* p0);
+	internal static extern unsafe char* _wcslwr(char* str);
 
 	/// <summary>
 	/// Returns 1 if the connector reports the server as running and 0 otherwise. The int result
@@ -45,14 +45,14 @@ internal static class CqBridge
 	/// If the id has no session, TryGetValue leaves sessionName null and null is passed on. The
 	/// file is deleted through the static connector entry point.
 	/// </summary>
-	internal static unsafe void DeleteLocalFile(int cmsSessionId, char* localFilePAth)
+	internal static unsafe void DeleteLocalFile(int cmsSessionId, char* localFilePath)
 	{
 		String sessionName;
 		String localPathText;
 		CQConnectorInterface connector = null;
 		sessionName = null;
 		connector = new CQConnectorInterface();
-		localPathText = new string(localFilePAth);
+		localPathText = new string(localFilePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
 		CQConnectorInterface.DeleteLocalFile(localPathText, sessionName);
 	}
@@ -133,7 +133,7 @@ internal static class CqBridge
 	/// choose which local files are reverted.
 	/// </summary>
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal static unsafe bool CancelCheckoutNode(int cmsSessionId, char* nodePath, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool revertAllFile, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool revertUnchangedFiled)
+	internal static unsafe bool CancelCheckoutNode(int cmsSessionId, char* nodePath, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool revertAllFile, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool revertUnchangedFile)
 	{
 		bool result;
 		String nodePathText;
@@ -143,7 +143,7 @@ internal static class CqBridge
 		connector = new CQConnectorInterface();
 		nodePathText = new string(nodePath);
 		CRXBridge.CRXDictionary.sessionMap.TryGetValue(cmsSessionId, out sessionName);
-		bool succeeded = connector.CRXNodeCancelCheckout(sessionName, nodePathText, revertAllFile, revertUnchangedFiled);
+		bool succeeded = connector.CRXNodeCancelCheckout(sessionName, nodePathText, revertAllFile, revertUnchangedFile);
 		if (succeeded)
 		{
 			result = true;
@@ -556,21 +556,21 @@ internal static class CqBridge
 		return result;
 	}
 
-	internal static unsafe void SetNodeIsLockedMessage(char* @string)
+	internal static unsafe void SetNodeIsLockedMessage(char* message)
 	{
 		String messageText;
 		CQConnectorInterface connector = null;
 		connector = new CQConnectorInterface();
-		messageText = new string(@string);
+		messageText = new string(message);
 		connector.SetNodeIsLockedMsg(messageText);
 	}
 
-	internal static unsafe void SetNodeNameHasInvalidCharsMessage(char* @string)
+	internal static unsafe void SetNodeNameHasInvalidCharsMessage(char* message)
 	{
 		String messageText;
 		CQConnectorInterface connector = null;
 		connector = new CQConnectorInterface();
-		messageText = new string(@string);
+		messageText = new string(message);
 		connector.SetNodeNameHasInvalidCharsMsg(messageText);
 	}
 
